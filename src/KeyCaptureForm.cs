@@ -1,0 +1,152 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+public sealed class KeyCaptureForm : Form
+{
+    private Keys[] pressedKeys;
+    private bool capturing;
+    private System.ComponentModel.IContainer components;
+    private Label statusLabel;
+    public KeyCaptureForm()
+    {
+        InitializeComponent();
+    }
+
+    private void KeyCaptureForm_Load(object sender, EventArgs e)
+    {
+        pressedKeys = new System.Windows.Forms.Keys[10];
+
+        Launcher.Tracker.ne(this.Handle);
+    }
+    private void KeyCaptureForm_FormClosed(object sender, FormClosedEventArgs e)
+    {
+        Launcher.Tracker.th();
+    }
+
+    private void ClearKeys()
+    {
+        for (int i = 0; i < 10; i++)
+        {
+            pressedKeys[i] = Keys.None;
+        }
+    }
+    protected override void WndProc(ref Message m)
+    {
+        int i;
+        int j;
+        string strBuffer;
+        int KeyIndex = 0;
+        int Key = m.LParam.ToInt32();
+        KeyIndex = m.WParam.ToInt32();
+
+        try
+        {
+            if (m.Msg == Launcher.Tracker.my)
+            {
+                statusLabel.Text = string.Empty;
+
+                ClearKeys();
+
+                capturing = true;
+            }
+
+            if (capturing)
+            {
+                if (m.Msg == Launcher.Tracker.mz)
+                {
+                    capturing = false;
+
+                    j = 0;
+                    strBuffer = string.Empty;
+
+                    for (i = 0; i < 10; i++)
+                    {
+                        if (pressedKeys[i] == Keys.None)
+                        {
+                            break;
+                        }
+
+                        strBuffer += pressedKeys[i].ToString();
+
+                        j += 1;
+                    }
+
+                    ShowError(j.ToString() + "キー　" + strBuffer);
+
+                    ClearKeys();
+                }
+
+                if (m.Msg == Launcher.Tracker.na)
+                {
+                    pressedKeys[KeyIndex] = (Keys)Key;
+                }
+            }
+        }
+        catch
+        {
+        }
+
+        base.WndProc(ref m);
+    }
+
+    private void CloseForm(object sender, EventArgs e)
+    {
+        Close();
+    }
+    public void ShowError(String bf)
+    {
+        Launcher.Tracker.th();
+
+        MessageBox.Show(bf);
+
+        statusLabel.Text = bf;
+
+        if (MessageBox.Show("再度入力しますか", "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Yes)
+        {
+            Close();
+        }
+        else
+        {
+            Launcher.Tracker.ne(this.Handle);
+        }
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+        statusLabel = new System.Windows.Forms.Label();
+        this.SuspendLayout();
+        // 
+        // statusLabel
+        // 
+        statusLabel.AutoSize = true;
+        statusLabel.Location = new System.Drawing.Point(12, 30);
+        statusLabel.Name = "km";
+        statusLabel.Size = new System.Drawing.Size(354, 12);
+        statusLabel.TabIndex = 103;
+        statusLabel.Text = "待機中です。入力してください。";
+        // 
+        // Form1
+        // 
+        AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+        AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        ClientSize = new System.Drawing.Size(382, 87);
+        ControlBox = false;
+        this.Controls.Add(this.statusLabel);
+        this.Name = "Form1";
+        Text = "入力状況";
+        FormClosed += new FormClosedEventHandler(this.KeyCaptureForm_FormClosed);
+        Load += new System.EventHandler(this.KeyCaptureForm_Load);
+        this.ResumeLayout(false);
+        this.PerformLayout();
+    }
+}
