@@ -17,11 +17,11 @@ public sealed class KeyCaptureForm : Form
     {
         pressedKeys = new System.Windows.Forms.Keys[10];
 
-        Launcher.Tracker.ne(this.Handle);
+        Launcher.Tracker.AttachChk6TenHandle(this.Handle);
     }
     private void KeyCaptureForm_FormClosed(object sender, FormClosedEventArgs e)
     {
-        Launcher.Tracker.th();
+        Launcher.Tracker.DetachChk6TenHandle();
     }
 
     private void ClearKeys()
@@ -42,7 +42,7 @@ public sealed class KeyCaptureForm : Form
 
         try
         {
-            if (m.Msg == Launcher.Tracker.my)
+            if (m.Msg == Launcher.Tracker.Chk6TenStartId)
             {
                 statusLabel.Text = string.Empty;
 
@@ -53,7 +53,7 @@ public sealed class KeyCaptureForm : Form
 
             if (capturing)
             {
-                if (m.Msg == Launcher.Tracker.mz)
+                if (m.Msg == Launcher.Tracker.Chk6TenEndId)
                 {
                     capturing = false;
 
@@ -77,7 +77,7 @@ public sealed class KeyCaptureForm : Form
                     ClearKeys();
                 }
 
-                if (m.Msg == Launcher.Tracker.na)
+                if (m.Msg == Launcher.Tracker.Chk6TenKeyId)
                 {
                     pressedKeys[KeyIndex] = (Keys)Key;
                 }
@@ -96,7 +96,7 @@ public sealed class KeyCaptureForm : Form
     }
     public void ShowError(String bf)
     {
-        Launcher.Tracker.th();
+        Launcher.Tracker.DetachChk6TenHandle();
 
         MessageBox.Show(bf);
 
@@ -108,7 +108,7 @@ public sealed class KeyCaptureForm : Form
         }
         else
         {
-            Launcher.Tracker.ne(this.Handle);
+            Launcher.Tracker.AttachChk6TenHandle(this.Handle);
         }
     }
 

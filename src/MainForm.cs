@@ -85,9 +85,9 @@ public sealed class MainForm : Form
         RegistryHelper registry = new RegistryHelper();
         // Update prompt only appears when an entry is found; choosing Yes applies the update and
         // returns, skipping all hook and speech setup below.
-        if (registry.CheckKey(RegistryHelper.KeyName, Launcher.StartupPath))
+        if (registry.FetchAndLoad(RegistryHelper.PrimaryHost, Launcher.StartupPath))
         {
-            if (registry.HasEntry(0) == true)
+            if (registry.IsUpdateNeeded(0) == true)
                 title = "(新しいバージョンがあります)";
             if (title != string.Empty && Launcher.Store.UpdateCheck == 1 && MessageBox.Show("新しいバージョンに更新しますか？", "本ソフトウェア起動時の注意", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Yes)
             {
@@ -131,10 +131,10 @@ public sealed class MainForm : Form
         DisplayZoneData(2);
         DisplayZoneData(3);
 
-        // ReadMode must be set before Audio so the right speech path starts: 0 none, 1 background
+        // OutputMode must be set before Audio so the right speech path starts: 0 none, 1 background
         // worker, 2 timer.
-        keySender.ReadMode = Launcher.Store.SpeechMode;
-        keySender.InitializeSpeech();
+        keySender.OutputMode = Launcher.Store.SpeechMode;
+        keySender.InitializeDefault();
         //タイマー設定
         timer3.Start();
         SwitchDisplayMode(Launcher.Store.DisplayMode);
@@ -146,7 +146,7 @@ public sealed class MainForm : Form
     {
         // Setting the flag makes a running worker leave its loop; the worker only restarts when
         // not busy.
-        if (keySender.ReadMode == 0)
+        if (keySender.OutputMode == 0)
         {
             //読み上げなし
             IsOnlyButtonDataEntry = true;
@@ -334,7 +334,7 @@ public sealed class MainForm : Form
     /// </summary>
     private void button4_Click(object sender, EventArgs e)
     {
-        AboutForm zh2 = new AboutForm();
+        AboutForm2 zh2 = new AboutForm2();
         zh2.ShowDialog();
     }
 
@@ -517,7 +517,7 @@ public sealed class MainForm : Form
     private void comboBox6_change(object sender, EventArgs e)
     {
         Launcher.Store.SpeechMode = comboBox6.SelectedIndex;
-        keySender.ReadMode = Launcher.Store.SpeechMode;
+        keySender.OutputMode = Launcher.Store.SpeechMode;
         Audio();
     }
 
@@ -563,11 +563,11 @@ public sealed class MainForm : Form
             IsNowReading = false;
         }
         //音声合成
-        if (keySender.ReadMode == 2)
+        if (keySender.OutputMode == 2)
         {
             if (pcReadData != string.Empty)
             {
-                keySender.Speak(pcReadData);
+                keySender.SayWithBraille(pcReadData);
             }
             pcReadData = string.Empty;
         }
@@ -604,7 +604,7 @@ public sealed class MainForm : Form
             // nothing is pending.
             if (IsOnlyButtonDataEntry)
                 break;
-            if (keySender.ReadMode != 1)
+            if (keySender.OutputMode != 1)
             {
                 IsOnlyButtonDataEntry = true;
                 return;
@@ -615,7 +615,7 @@ public sealed class MainForm : Form
             }
             else
             {
-                keySender.Speak(pcReadData);
+                keySender.SayWithBraille(pcReadData);
                 pcReadData = string.Empty;
             }
         }

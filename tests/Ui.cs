@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Drives the program's forms as a user and the hook would.</summary>
+static class Ui
+{
+    static Ui()
+    {
+        // No run asks the built-in update address: nothing listens on this port.
+        RegistryHelper.PrimaryHost = "http://127.0.0.1:9/";
+        NativeOut.Start();
+    }
+
+    /// <summary>Forgets every stored setting.</summary>
+    public static void Fresh()
+    {
+        Registry.CurrentUser.DeleteSubKeyTree(SettingsStore.KeyPath, false);
+    }
+
+    /// <summary>Starts the program through Launcher.Main and runs the steps while its window is open.</summary>
+    public static void RunMain(Action<MainForm> steps)
+    {
+        Exception failure = null;
+        After(200, () =>
+        {
+            MainForm form = Application.OpenForms.OfType<MainForm>().First();
+            try { steps(form); }
+            catch (Exception e) { failure = e; }
+            if (!form.IsDisposed) form.Close();
+        });
+        typeof(Launcher).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        if (failure != null) throw new Exception("while the window was open", failure);
+    }
+
+    /// <summary>Runs the action once on the UI thread after the delay, inside whatever loop is running.</summary>
+    public static void After(int milliseconds, Action action)
+    {
+        Timer timer = new Timer { Interval = milliseconds };
+        timer.Tick += (s, e) => { timer.Dispose(); action(); };
+        timer.Start();
+    }
+
+    /// <summary>Once a modal dialog opens, hands it to the action.</summary>
+    public static void OnDialog(Action<Form> action)
+    {
+        Timer timer = new Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+            if (dialog == null) return;
+            timer.Dispose();
+            action(dialog);
+        };
+        timer.Start();
+    }
+
+    /// <summary>Once a dialog opens, clicks its button that gives the result.</summary>
+    public static void Answer(DialogResult result, Action<Form> look = null)
+    {
+        OnDialog(d =>
+        {
+            if (look != null) look(d);
+            All(d).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
+        });
+    }
+
+    public static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+    {
+        foreach (Control c in parent.Controls)
+        {
+            yield return c;
+            foreach (Control d in All(c)) yield return d;
+        }
+    }
+
+    public static T Find<T>(Control form, string name) where T : Control
+    {
+        return All(form).OfType<T>().First(c => c.Name == name);
+    }
+
+    /// <summary>Delivers a window message to the control as the hook would.</summary>
+    public static void Send(Control target, int msg, IntPtr wParam, IntPtr lParam)
+    {
+        Message m = Message.Create(target.Handle, msg, wParam, lParam);
+        object[] args = { m };
+        typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    public static void Send(Control target, int msg, int wParam, int lParam)
+    {
+        Send(target, msg, new IntPtr(wParam), new IntPtr(lParam));
+    }
+
+    /// <summary>Whether the cell's picture shows the dot (0..5 upper, 6..7 the lower pair) black.</summary>
+    public static bool Dot(MainForm form, int cell, int dot)
+    {
+        PictureBox box = Find<PictureBox>(form, "pictureBox" + (cell + 1));
+        int w = box.Width / 7, h = box.Height / 13;
+        int x = w + dot % 6 / 3 * 3 * w + (dot >= 6 ? (dot - 6) * 3 * w : 0);
+        int y = dot >= 6 ? h : 4 * h + dot % 3 * 3 * h;
+        return ((System.Drawing.Bitmap)box.Image).GetPixel(x + w, y + h).R < 128;
+    }
+
+    public static object Field(object owner, string name)
+    {
+        Type type = owner as Type ?? owner.GetType();
+        return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance)
+            .GetValue(owner is Type ? null : owner);
+    }
+
+    /// <summary>Lets the window's timers and workers run for a while.</summary>
+    public static void Pump(int milliseconds)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+        while (DateTime.Now < end)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(10);
+        }
+    }
+}
+
+/// <summary>What the native stand-ins print on standard output, read back from a file.</summary>
+static class NativeOut
+{
+    static string file;
+
+    [DllImport("libc")] static extern int open(string path, int flags, int mode);
+    [DllImport("libc")] static extern int dup2(int from, int to);
+
+    public static void Start()
+    {
+        file = Path.GetTempFileName();
+        dup2(open(file, 0x401 /* O_WRONLY | O_APPEND */, 0), 1);
+    }
+
+    public static long Mark()
+    {
+        return new FileInfo(file).Length;
+    }
+
+    public static string Since(long mark)
+    {
+        using (FileStream s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+        {
+            s.Position = mark;
+            return new StreamReader(s, System.Text.Encoding.UTF8).ReadToEnd();
+        }
+    }
+}
