@@ -62,13 +62,13 @@ static class Ui
         timer.Start();
     }
 
-    /// <summary>Once a dialog opens, clicks its button that gives the result.</summary>
-    public static void Answer(DialogResult result, Action<Form> look = null)
+    /// <summary>Once a message box opens, clicks its button named for the answer ("Yes", "No").</summary>
+    public static void Answer(DialogResult answer, Action<Form> look = null)
     {
         OnDialog(d =>
         {
             if (look != null) look(d);
-            All(d).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
+            All(d).OfType<Button>().First(b => b.Text == answer.ToString()).PerformClick();
         });
     }
 
@@ -84,6 +84,12 @@ static class Ui
     public static T Find<T>(Control form, string name) where T : Control
     {
         return All(form).OfType<T>().First(c => c.Name == name);
+    }
+
+    /// <summary>Clicks the control as the mouse would.</summary>
+    public static void Click(Control control)
+    {
+        typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
     }
 
     /// <summary>Delivers a window message to the control as the hook would.</summary>
@@ -106,7 +112,8 @@ static class Ui
         int w = box.Width / 7, h = box.Height / 13;
         int x = w + dot % 6 / 3 * 3 * w + (dot >= 6 ? (dot - 6) * 3 * w : 0);
         int y = dot >= 6 ? h : 4 * h + dot % 3 * 3 * h;
-        return ((System.Drawing.Bitmap)box.Image).GetPixel(x + w, y + h).R < 128;
+        System.Drawing.Color pixel = ((System.Drawing.Bitmap)box.Image).GetPixel(x + w, y + h);
+        return pixel.A > 128 && pixel.R < 128;
     }
 
     public static object Field(object owner, string name)
@@ -135,6 +142,7 @@ static class NativeOut
 
     [DllImport("libc")] static extern int open(string path, int flags, int mode);
     [DllImport("libc")] static extern int dup2(int from, int to);
+    [DllImport("libc")] static extern int fflush(IntPtr stream);
 
     public static void Start()
     {
@@ -149,6 +157,7 @@ static class NativeOut
 
     public static string Since(long mark)
     {
+        fflush(IntPtr.Zero);
         using (FileStream s = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         {
             s.Position = mark;
