@@ -560,12 +560,12 @@ internal sealed class RegistryHelper
     }
 
     /// <summary>
-    /// アップデートに必要なフォルダがあるか確認してなかったら作成する
+    /// 指定したフォルダの下にあるパスかどうか確認する
     /// </summary>
     /// <param name="BasicFolPath">指定したフォルダが入っている文字列</param>
-    /// <param name="FilePath">上記のフォルダで作成したいフォルダが入っている文字列</param>
+    /// <param name="RelativePath">上記のフォルダからの相対パスが入っている文字列</param>
     /// <returns>
-    /// 結果的に作成したフォルダのパスが戻り値として返す
+    /// フォルダの下にあるならTrue、外に出るならFalse
     /// </returns>
     private static bool IsUnderFolder(string BasicFolPath, string RelativePath)
     {
@@ -573,9 +573,9 @@ internal sealed class RegistryHelper
         {
             string basePath = Path.GetDirectoryName(Path.GetFullPath(BasicFolPath + "x"));
 
-            if (!basePath.EndsWith(@"\"))
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                basePath += @"\";
+                basePath += Path.DirectorySeparatorChar;
             }
 
             string fullPath = Path.GetFullPath(BasicFolPath + RelativePath);

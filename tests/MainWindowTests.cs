@@ -187,7 +187,7 @@ public class MainWindowTests
         Ui.RunMain(form =>
         {
             string heading = null;
-            Ui.OnDialog(d =>
+            Ui.OnDialog<AboutForm2>(d =>
             {
                 heading = Ui.Find<Label>(d, "kb").Text;
                 Ui.Find<Button>(d, "ka").PerformClick();

@@ -25,36 +25,57 @@ static class Ui
         Registry.CurrentUser.DeleteSubKeyTree(SettingsStore.KeyPath, false);
     }
 
-    /// <summary>Starts the program through Launcher.Main and runs the steps while its window is open.</summary>
+    static readonly System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
+
+    static Timer NewTimer(int milliseconds)
+    {
+        Timer timer = new Timer { Interval = milliseconds };
+        timers.Add(timer);
+        return timer;
+    }
+
+    /// <summary>
+    /// Starts the program through Launcher.Main and runs the steps once its window is open (not
+    /// where the program ends before); what the tests left waiting is dropped when it ends.
+    /// </summary>
     public static void RunMain(Action<MainForm> steps)
     {
         Exception failure = null;
         After(200, () =>
         {
-            MainForm form = Application.OpenForms.OfType<MainForm>().First();
+            MainForm form = Application.OpenForms.OfType<MainForm>().LastOrDefault(f => !f.IsDisposed);
+            if (form == null) return;
             try { steps(form); }
             catch (Exception e) { failure = e; }
             if (!form.IsDisposed) form.Close();
         });
-        typeof(Launcher).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        try
+        {
+            typeof(Launcher).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+        finally
+        {
+            timers.ForEach(t => t.Dispose());
+            timers.Clear();
+        }
         if (failure != null) throw new Exception("while the window was open", failure);
     }
 
     /// <summary>Runs the action once on the UI thread after the delay, inside whatever loop is running.</summary>
     public static void After(int milliseconds, Action action)
     {
-        Timer timer = new Timer { Interval = milliseconds };
+        Timer timer = NewTimer(milliseconds);
         timer.Tick += (s, e) => { timer.Dispose(); action(); };
         timer.Start();
     }
 
-    /// <summary>Once a modal dialog opens, hands it to the action.</summary>
-    public static void OnDialog(Action<Form> action)
+    /// <summary>Once a modal dialog of the type opens, hands it to the action.</summary>
+    public static void OnDialog<T>(Action<T> action) where T : Form
     {
-        Timer timer = new Timer { Interval = 50 };
+        Timer timer = NewTimer(50);
         timer.Tick += (s, e) =>
         {
-            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+            T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Modal && f.Visible);
             if (dialog == null) return;
             timer.Dispose();
             action(dialog);
@@ -65,7 +86,7 @@ static class Ui
     /// <summary>Once a message box opens, clicks its button named for the answer ("Yes", "No").</summary>
     public static void Answer(DialogResult answer, Action<Form> look = null)
     {
-        OnDialog(d =>
+        OnDialog<Form>(d =>
         {
             if (look != null) look(d);
             All(d).OfType<Button>().First(b => b.Text == answer.ToString()).PerformClick();
