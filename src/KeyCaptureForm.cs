@@ -8,6 +8,7 @@ public sealed class KeyCaptureForm : Form
     private bool capturing;
     private System.ComponentModel.IContainer components;
     private Label statusLabel;
+    private Button closeButton;
     public KeyCaptureForm()
     {
         InitializeComponent();
@@ -124,6 +125,7 @@ public sealed class KeyCaptureForm : Form
     private void InitializeComponent()
     {
         statusLabel = new System.Windows.Forms.Label();
+        closeButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
         // statusLabel
@@ -135,12 +137,23 @@ public sealed class KeyCaptureForm : Form
         statusLabel.TabIndex = 103;
         statusLabel.Text = "待機中です。入力してください。";
         // 
+        // closeButton
+        // 
+        closeButton.Location = new System.Drawing.Point(295, 55);
+        closeButton.Name = "closeButton";
+        closeButton.Size = new System.Drawing.Size(75, 23);
+        closeButton.TabIndex = 102;
+        closeButton.Text = "閉じる";
+        closeButton.UseVisualStyleBackColor = true;
+        closeButton.Click += new System.EventHandler(this.CloseForm);
+        // 
         // Form1
         // 
         AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
         AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
         ClientSize = new System.Drawing.Size(382, 87);
         ControlBox = false;
+        this.Controls.Add(this.closeButton);
         this.Controls.Add(this.statusLabel);
         this.Name = "Form1";
         Text = "入力状況";

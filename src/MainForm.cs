@@ -36,6 +36,8 @@ public sealed class MainForm : Form
     private CheckBox checkBox1;
     private Timer timer3;
     private Button button7;
+    private Button button8;
+    private Button button9;
     private ComboBox comboBox6;
     private ComboBox comboBox2;
     private ComboBox comboBox4;
@@ -335,6 +337,24 @@ public sealed class MainForm : Form
     private void button4_Click(object sender, EventArgs e)
     {
         AboutForm2 zh2 = new AboutForm2();
+        zh2.ShowDialog();
+    }
+
+    /// <summary>
+    /// キー設定
+    /// </summary>
+    private void button8_Click(object sender, EventArgs e)
+    {
+        SettingsForm zh2 = new SettingsForm();
+        zh2.ShowDialog();
+    }
+
+    /// <summary>
+    /// 入力状況
+    /// </summary>
+    private void button9_Click(object sender, EventArgs e)
+    {
+        KeyCaptureForm zh2 = new KeyCaptureForm();
         zh2.ShowDialog();
     }
 
@@ -645,6 +665,8 @@ public sealed class MainForm : Form
         checkBox1 = new CheckBox();
         timer3 = new Timer(components);
         button7 = new Button();
+        button8 = new Button();
+        button9 = new Button();
         comboBox6 = new ComboBox();
         comboBox2 = new ComboBox();
         comboBox4 = new ComboBox();
@@ -713,6 +735,26 @@ public sealed class MainForm : Form
         button7.Text = "ホームページ";
         button7.UseVisualStyleBackColor = true;
         button7.Click += new EventHandler(button7_Click);
+        //
+        // button8
+        //
+        button8.Location = new Point(13, 263);
+        button8.Name = "button8";
+        button8.Size = new Size(66, 23);
+        button8.TabIndex = 39;
+        button8.Text = "キー設定";
+        button8.UseVisualStyleBackColor = true;
+        button8.Click += new EventHandler(button8_Click);
+        //
+        // button9
+        //
+        button9.Location = new Point(85, 263);
+        button9.Name = "button9";
+        button9.Size = new Size(66, 23);
+        button9.TabIndex = 40;
+        button9.Text = "入力状況";
+        button9.UseVisualStyleBackColor = true;
+        button9.Click += new EventHandler(button9_Click);
         //
         // comboBox6
         //
@@ -971,13 +1013,15 @@ public sealed class MainForm : Form
         this.AutoScaleDimensions = new SizeF(6f, 12f);
         this.AutoScaleMode = AutoScaleMode.Font;
         this.AutoScroll = true;
-        ClientSize = new Size(532, 262);
+        ClientSize = new Size(532, 292);
         ControlBox = false;
         this.Controls.Add(comboBox7);
         this.Controls.Add(checkBox2);
         this.Controls.Add(button6);
         this.Controls.Add(checkBox1);
         this.Controls.Add(button7);
+        this.Controls.Add(button8);
+        this.Controls.Add(button9);
         this.Controls.Add(comboBox6);
         this.Controls.Add(comboBox2);
         this.Controls.Add(comboBox4);

@@ -22,7 +22,7 @@ public class RuleTests
             Assert.True(Ui.Dot(form, 3, 5));
             Ui.Send(form, id, 0, 0x00);
             for (int cell = 0; cell < 4; cell++)
-                Assert.False(Enumerable.Range(0, 6).Any(d => Ui.Dot(form, cell, d)));
+                Assert.DoesNotContain(Enumerable.Range(0, 6), d => Ui.Dot(form, cell, d));
 
             Ui.Send(form, id, 1, 0xC0);
             Assert.False(Ui.Dot(form, 1, 6) || Ui.Dot(form, 1, 7));

@@ -69,13 +69,13 @@ static class Ui
         timer.Start();
     }
 
-    /// <summary>Once a modal dialog of the type opens, hands it to the action.</summary>
-    public static void OnDialog<T>(Action<T> action) where T : Form
+    /// <summary>Once a modal dialog of the type (and, where given, of that kind) opens, hands it to the action.</summary>
+    public static void OnDialog<T>(Action<T> action, Func<T, bool> which = null) where T : Form
     {
         Timer timer = NewTimer(50);
         timer.Tick += (s, e) =>
         {
-            T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Modal && f.Visible);
+            T dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Modal && f.Visible && (which == null || which(f)));
             if (dialog == null) return;
             timer.Dispose();
             action(dialog);
@@ -83,14 +83,15 @@ static class Ui
         timer.Start();
     }
 
-    /// <summary>Once a message box opens, clicks its button named for the answer ("Yes", "No").</summary>
+    /// <summary>Once a message box with a button named for the answer ("Yes", "No", "OK") opens, clicks it.</summary>
     public static void Answer(DialogResult answer, Action<Form> look = null)
     {
+        Func<Form, Button> button = d => All(d).OfType<Button>().FirstOrDefault(b => b.Text == answer.ToString());
         OnDialog<Form>(d =>
         {
             if (look != null) look(d);
-            All(d).OfType<Button>().First(b => b.Text == answer.ToString()).PerformClick();
-        });
+            button(d).PerformClick();
+        }, d => button(d) != null);
     }
 
     public static System.Collections.Generic.IEnumerable<Control> All(Control parent)
