@@ -79,9 +79,7 @@ public class MainWindowTests
         Ui.Fresh();
         Ui.RunMain(form =>
         {
-            Ui.Find<ComboBox>(form, "comboBox6").SelectedIndex = 1;
-            Ui.Pump(200);
-            long mark = NativeOut.Mark();
+            long mark = ReadAloud(form);
             Ui.Send(form, Hook.MessageId2, 0, 2);
             Assert.Equal("キー2", Ui.Find<Label>(form, "label2").Text);
             Ui.Pump(300);
@@ -112,9 +110,7 @@ public class MainWindowTests
         Ui.Fresh();
         Ui.RunMain(form =>
         {
-            Ui.Find<ComboBox>(form, "comboBox6").SelectedIndex = 1;
-            Ui.Pump(200);
-            long mark = NativeOut.Mark();
+            long mark = ReadAloud(form);
             CopyData(form, 10, "よみあげ");
             CopyData(form, 10, "");
             Ui.Pump(300);
@@ -128,10 +124,8 @@ public class MainWindowTests
         Ui.Fresh();
         Ui.RunMain(form =>
         {
+            long mark = ReadAloud(form);
             ComboBox speech = Ui.Find<ComboBox>(form, "comboBox6");
-            speech.SelectedIndex = 1;
-            Ui.Pump(200);
-            long mark = NativeOut.Mark();
             CopyData(form, 10, "a=1-2");
             Ui.Pump(300);
             Assert.EndsWith("a１２\n", NativeOut.Since(mark));
@@ -215,6 +209,14 @@ public class MainWindowTests
         string traced = NativeOut.Since(mark);
         Assert.Contains(":http://help.example/])", traced);
         Assert.Contains(":http://home.example/])", traced);
+    }
+
+    /// <summary>Chooses 読み上げ2, lets the speech worker start, and marks what was printed so far.</summary>
+    static long ReadAloud(MainForm form)
+    {
+        Ui.Find<ComboBox>(form, "comboBox6").SelectedIndex = 1;
+        Ui.Pump(200);
+        return NativeOut.Mark();
     }
 
     static bool[] Dots(MainForm form, int cell, int count)
