@@ -635,8 +635,7 @@ public sealed class MainForm : Form
             }
             else
             {
-                keySender.SayWithBraille(pcReadData);
-                pcReadData = string.Empty;
+                keySender.SayWithBraille(System.Threading.Interlocked.Exchange(ref pcReadData, string.Empty));
             }
         }
     }

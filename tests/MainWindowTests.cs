@@ -86,6 +86,15 @@ public class MainWindowTests
             Assert.Contains("キー２\n", NativeOut.Since(mark));
             Ui.Send(form, Hook.MessageId2, 0, 5);
             Assert.Equal("不明なキー", Ui.Find<Label>(form, "label2").Text);
+
+            // A key that comes while earlier text is still being read is read after it.
+            NativeOut.Hold();
+            CopyData(form, 10, "よみあげ");
+            Ui.Pump(200);
+            Ui.Send(form, Hook.MessageId2, 0, 1);
+            NativeOut.Release();
+            Ui.Pump(300);
+            Assert.EndsWith("よみあげ\nキー１\n", NativeOut.Since(mark));
         });
     }
 

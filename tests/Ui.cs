@@ -165,11 +165,30 @@ static class NativeOut
     [DllImport("libc")] static extern int open(string path, int flags, int mode);
     [DllImport("libc")] static extern int dup2(int from, int to);
     [DllImport("libc")] static extern int fflush(IntPtr stream);
+    [DllImport("libc")] static extern IntPtr dlsym(IntPtr handle, string name);
+    [DllImport("libc")] static extern void flockfile(IntPtr stream);
+    [DllImport("libc")] static extern void funlockfile(IntPtr stream);
 
     public static void Start()
     {
         file = Path.GetTempFileName();
         dup2(open(file, 0x401 /* O_WRONLY | O_APPEND */, 0), 1);
+    }
+
+    /// <summary>Until Release, a stand-in that prints on another thread waits in its call, as a slow reader would.</summary>
+    public static void Hold()
+    {
+        flockfile(Stdout());
+    }
+
+    public static void Release()
+    {
+        funlockfile(Stdout());
+    }
+
+    static IntPtr Stdout()
+    {
+        return Marshal.ReadIntPtr(dlsym(IntPtr.Zero, "stdout"));
     }
 
     public static long Mark()
