@@ -116,8 +116,8 @@ public sealed class SettingsForm : Form
 		comboBox.Items.Add(MakeItems("X", Keys.X));
 		comboBox.Items.Add(MakeItems("Y", Keys.Y));
 		comboBox.Items.Add(MakeItems("Z", Keys.Z));
-		comboBox.Items.Add(MakeItems("変換", Keys.IMENonconvert));
-		comboBox.Items.Add(MakeItems("無変換", Keys.IMEConvert));
+		comboBox.Items.Add(MakeItems("変換", Keys.IMEConvert));
+		comboBox.Items.Add(MakeItems("無変換", Keys.IMENonconvert));
 		comboBox.Items.Add(MakeItems("SPACE", Keys.Space));
 		comboBox.Items.Add(MakeItems("テンキー0", Keys.NumPad0));
 		comboBox.Items.Add(MakeItems("テンキー1", Keys.NumPad1));

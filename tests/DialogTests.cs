@@ -13,12 +13,13 @@ public class DialogTests
     public void KeySettingsShowsDefaultsKeepsAChangeOnOkAndNothingOnCancel()
     {
         File.Delete(SettingsFile);
-        Assert.Equal(new[] { "F", "D", "S", "J", "K", "L", "変換", "SPACE" }, OpenSettings(d =>
+        Assert.Equal(new[] { "F", "D", "S", "J", "K", "L", "無変換", "SPACE" }, OpenSettings(d =>
         {
             Box(d, 0).SelectedIndex = 0;
+            Box(d, 7).SelectedIndex = Box(d, 7).FindStringExact("変換");
             Ui.Find<Button>(d, ResourceLookup.qu(-2108978475)).PerformClick();
         }));
-        Assert.Equal(new byte[] { (byte)'A', (byte)'D', (byte)'S', (byte)'J', (byte)'K', (byte)'L', 29, 32 }, File.ReadAllBytes(SettingsFile));
+        Assert.Equal(new byte[] { (byte)'A', (byte)'D', (byte)'S', (byte)'J', (byte)'K', (byte)'L', (byte)Keys.IMENonconvert, (byte)Keys.IMEConvert }, File.ReadAllBytes(SettingsFile));
         Assert.Equal("A", OpenSettings(d =>
         {
             Box(d, 1).SelectedIndex = 0;
