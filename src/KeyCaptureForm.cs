@@ -103,7 +103,7 @@ public sealed class KeyCaptureForm : Form
 
         statusLabel.Text = bf;
 
-        if (MessageBox.Show("再度入力しますか", "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.Yes)
+        if (MessageBox.Show("再度入力しますか", "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.No)
         {
             Close();
         }

@@ -49,7 +49,7 @@ public class DialogTests
             {
                 Assert.Contains("ChgChk6TenMode 1", NativeOut.Since(mark));
                 Ui.Answer(DialogResult.OK, b => box = (string)Ui.Field(b, "msgbox_text"));
-                Ui.Answer(DialogResult.No);
+                Ui.Answer(DialogResult.Yes);
                 Capture(d, Keys.F, Keys.D);
                 label = Ui.Find<Label>(d, "km").Text;
                 printed = NativeOut.Since(mark);
@@ -62,9 +62,10 @@ public class DialogTests
             Ui.OnDialog<KeyCaptureForm>(d =>
             {
                 Ui.Answer(DialogResult.OK);
-                Ui.Answer(DialogResult.Yes);
+                Ui.Answer(DialogResult.No);
                 Capture(d, Keys.J);
                 closed = d.IsDisposed || !d.Visible;
+                if (!closed) d.Close();
             });
             Ui.Find<Button>(form, "button9").PerformClick();
             Assert.True(closed);
