@@ -251,24 +251,23 @@ internal sealed class RegistryHelper
                 NewData.Add(DataPath + "," + SelectedVersion);
             }
 
-            StreamWriter wr = new StreamWriter(LocalPath + dataFileName);
-
-            wr.WriteLine(serverVersion);
-
-            foreach (string stBf in NewData)
+            using (StreamWriter wr = new StreamWriter(LocalPath + dataFileName))
             {
-                wr.WriteLine(stBf);
+                wr.WriteLine(serverVersion);
+
+                foreach (string stBf in NewData)
+                {
+                    wr.WriteLine(stBf);
+                }
+
+                wr.WriteLine("%%");
+
+                wr.WriteLine(ReleaseNotes);
             }
-
-            wr.WriteLine("%%");
-
-            wr.WriteLine(ReleaseNotes);
-
-            wr.Close();
         }
         catch
         {
-            return true;
+            return false;
         }
 
         return true;

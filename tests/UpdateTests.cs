@@ -124,6 +124,7 @@ public class UpdateTests : IDisposable
         Assert.True(registry.IsUpdateNeeded(0));
         Assert.True(registry.SelectFileVersion("help.txt"));
         Assert.Equal("Ver0.9.1", registry.SelectedVersion);
+        Assert.False(registry.SaveSelection(Path.Combine(app, "gone") + Path.DirectorySeparatorChar, "help.txt"));
     }
 
     bool Needed(string serverVersion, string localVersion, int flag, string minimum)
