@@ -212,6 +212,18 @@ internal sealed class RegistryHelper
             List<string> NewData = new List<string>();
             string ResultLine;
             bool Flag = false;
+            string NewLine = DataPath + "," + SelectedVersion;
+
+            foreach (string stBf in serverEntries)
+            {
+                string[] ServerAry = stBf.Split(new char[] { ',' });
+
+                if (ServerAry[0] == DataPath && ServerAry.Length > 2)
+                {
+                    NewLine += "," + ServerAry[2];
+                    break;
+                }
+            }
 
             if (File.Exists(LocalPath + dataFileName))
             {
@@ -235,7 +247,7 @@ internal sealed class RegistryHelper
 
                         if (StrAry[0] == DataPath)
                         {
-                            NewData.Add(DataPath + "," + SelectedVersion);
+                            NewData.Add(NewLine);
                             Flag = true;
                         }
                         else
@@ -248,7 +260,7 @@ internal sealed class RegistryHelper
 
             if (NewData.Count == 0 || !Flag)
             {
-                NewData.Add(DataPath + "," + SelectedVersion);
+                NewData.Add(NewLine);
             }
 
             using (StreamWriter wr = new StreamWriter(LocalPath + dataFileName))

@@ -66,7 +66,7 @@ public class UpdateTests : IDisposable
         string[] data = File.ReadAllLines(Path.Combine(app, "data.txt"));
         Assert.Equal("Ver0.9.1", data[0]);
         Assert.Contains("readme.txt,Ver0.9.1", data);
-        Assert.Contains("help.txt,Ver0.9.1", data);
+        Assert.Contains("help.txt,Ver0.9.1,doc", data);
         Ui.RunMain(form => Assert.DoesNotContain(Mark, form.Text));
     }
 
