@@ -418,7 +418,7 @@ internal sealed class KeySender
         {
             try
             {
-                ((ISpeechTalker)talker).cv(Buf, SpeechFlags.SVSFlagsAsync | SpeechFlags.SVSFPurgeBeforeSpeak | SpeechFlags.SVSFIsXML);
+                ((ISpeechTalker)talker).cv(System.Security.SecurityElement.Escape(Buf), SpeechFlags.SVSFlagsAsync | SpeechFlags.SVSFPurgeBeforeSpeak | SpeechFlags.SVSFIsXML);
             }
             catch (Exception)
             {
@@ -501,6 +501,12 @@ internal sealed class KeySender
             catch
             {
             }
+        }
+
+        if (synthesizer != null)
+        {
+            synthesizer.Dispose();
+            synthesizer = null;
         }
 
         talkerReady = false;
