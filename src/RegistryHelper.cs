@@ -645,9 +645,10 @@ internal sealed class RegistryHelper
     {
         try
         {
-            WebClient wc = new WebClient();
-            wc.DownloadFile(DownUrl, FilePath);
-            wc.Dispose();
+            using (WebClient wc = new WebClient())
+            {
+                wc.DownloadFile(DownUrl, FilePath);
+            }
         }
         catch
         {
@@ -670,9 +671,10 @@ internal sealed class RegistryHelper
     {
         try
         {
-            WebClient wc = new WebClient();
-            wc.DownloadFile(serverUrl + FileUrl + ".gz", FilePath + ".gz");
-            wc.Dispose();
+            using (WebClient wc = new WebClient())
+            {
+                wc.DownloadFile(serverUrl + FileUrl + ".gz", FilePath + ".gz");
+            }
         }
         catch
         {
