@@ -176,9 +176,13 @@ public sealed class SettingsForm : Form
 		keyGet5 = GetValue(ref comboBoxKeyGet5);
 		keyGet6 = GetValue(ref comboBoxKeyGetKeybd);
 		keyGet7 = GetValue(ref comboBoxIMESpaceKey);
-		// The file is written before the dialog closes; a failed write is only logged and the
-		// dialog still closes.
-		SaveSetting(0);
+		// The file is written before the dialog closes; after a failed write the dialog says so and
+		// stays open.
+		if (!SaveSetting(0))
+		{
+			MessageBox.Show("設定を保存できませんでした。");
+			return;
+		}
 		Close();
 	}
 	//設定ファイル名の取得
