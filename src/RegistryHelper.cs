@@ -297,7 +297,7 @@ internal sealed class RegistryHelper
     {
         if (MinVersion != null)
         {
-            if (Utilities.re(serverVersion) < Utilities.re(MinVersion))
+            if (Utilities.VersionNumber(serverVersion) < Utilities.VersionNumber(MinVersion))
             {
                 return false;
             }
@@ -364,7 +364,7 @@ internal sealed class RegistryHelper
 
             if (localEntries.Count == 0)
             {
-                if (Utilities.re(StrAry[1]) >= Utilities.re(MinVersion) && IsUnderFolder(LocalPath, StrBf2))
+                if (Utilities.VersionNumber(StrAry[1]) >= Utilities.VersionNumber(MinVersion) && IsUnderFolder(LocalPath, StrBf2))
                 {
                     string DirPath = StrBf;
 
@@ -402,7 +402,7 @@ internal sealed class RegistryHelper
 
                     StrBf3 = StrBf4 + StrAry2[0];
 
-                    if (StrBf2 == StrBf3 && Utilities.re(StrAry[1]) >= Utilities.re(MinVersion))
+                    if (StrBf2 == StrBf3 && Utilities.VersionNumber(StrAry[1]) >= Utilities.VersionNumber(MinVersion))
                     {
                         if (StrAry[1] != StrAry2[1])
                         {

@@ -7,7 +7,7 @@ internal static class Utilities
     /// dotted part below 1000 weighs a thousand times the next, so Ver0.8.10 is above Ver0.8.9.
     /// A text with no digits is 0.
     /// </summary>
-    public static long re(string version)
+    public static long VersionNumber(string version)
     {
         long number = 0;
         int start = version == null ? -1 : version.IndexOfAny("0123456789".ToCharArray());
