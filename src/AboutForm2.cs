@@ -49,7 +49,7 @@ public sealed class AboutForm2 : Form
         // closeButton
         // 
         this.closeButton.Location = new System.Drawing.Point(138, 327);
-        this.closeButton.Name = "ka";
+        this.closeButton.Name = "closeButton";
         this.closeButton.Size = new System.Drawing.Size(75, 23);
         this.closeButton.TabIndex = 0;
         this.closeButton.Text = "閉じる";
@@ -61,7 +61,7 @@ public sealed class AboutForm2 : Form
         this.titleLabel.AutoSize = true;
         this.titleLabel.Font = new System.Drawing.Font("MS UI Gothic", 20F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.titleLabel.Location = new System.Drawing.Point(37, 25);
-        this.titleLabel.Name = "kb";
+        this.titleLabel.Name = "titleLabel";
         this.titleLabel.Size = new System.Drawing.Size(166, 27);
         this.titleLabel.TabIndex = 1;
         this.titleLabel.Text = "さばいばるちゃっと";
@@ -71,7 +71,7 @@ public sealed class AboutForm2 : Form
         this.siteLabel.AutoSize = true;
         this.siteLabel.Font = new System.Drawing.Font("MS UI Gothic", 20F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.siteLabel.Location = new System.Drawing.Point(37, 70);
-        this.siteLabel.Name = "kc";
+        this.siteLabel.Name = "siteLabel";
         this.siteLabel.Size = new System.Drawing.Size(192, 27);
         this.siteLabel.TabIndex = 2;
         this.siteLabel.Text = "Sample Audio Studio";
@@ -80,7 +80,7 @@ public sealed class AboutForm2 : Form
         // 
         this.soundCreditLabel.Font = new System.Drawing.Font("MS UI Gothic", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.soundCreditLabel.Location = new System.Drawing.Point(22, 137);
-        this.soundCreditLabel.Name = "kd";
+        this.soundCreditLabel.Name = "soundCreditLabel";
         this.soundCreditLabel.Size = new System.Drawing.Size(379, 50);
         this.soundCreditLabel.TabIndex = 3;
         this.soundCreditLabel.Text = "サウンド関係のリンクに関しては、「さんぷるおんきょう（見本太郎）さん」のサイトを参照させてもらいました。";
@@ -89,7 +89,7 @@ public sealed class AboutForm2 : Form
         // 
         this.libraryCreditLabel.Font = new System.Drawing.Font("MS UI Gothic", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.libraryCreditLabel.Location = new System.Drawing.Point(22, 238);
-        this.libraryCreditLabel.Name = "ke";
+        this.libraryCreditLabel.Name = "libraryCreditLabel";
         this.libraryCreditLabel.Size = new System.Drawing.Size(379, 47);
         this.libraryCreditLabel.TabIndex = 5;
         this.libraryCreditLabel.Text = "さばちゃサイトは、「窓の杜公開ライブラリ」さんを参照させてもらっています。";
@@ -99,7 +99,7 @@ public sealed class AboutForm2 : Form
         this.soundLinkLabel.AutoSize = true;
         this.soundLinkLabel.Font = new System.Drawing.Font("MS UI Gothic", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.soundLinkLabel.Location = new System.Drawing.Point(24, 187);
-        this.soundLinkLabel.Name = "kf";
+        this.soundLinkLabel.Name = "soundLinkLabel";
         this.soundLinkLabel.Size = new System.Drawing.Size(159, 20);
         this.soundLinkLabel.TabIndex = 4;
         this.soundLinkLabel.TabStop = true;
@@ -110,13 +110,13 @@ public sealed class AboutForm2 : Form
         this.libraryLinkLabel.AutoSize = true;
         this.libraryLinkLabel.Font = new System.Drawing.Font("MS UI Gothic", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
         this.libraryLinkLabel.Location = new System.Drawing.Point(24, 285);
-        this.libraryLinkLabel.Name = "kg";
+        this.libraryLinkLabel.Name = "libraryLinkLabel";
         this.libraryLinkLabel.Size = new System.Drawing.Size(331, 20);
         this.libraryLinkLabel.TabIndex = 6;
         this.libraryLinkLabel.TabStop = true;
         this.libraryLinkLabel.Text = "http://www.forest.impress.co.jp/lib/index.html";
         // 
-        // Form1
+        // AboutForm2
         // 
         this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -130,7 +130,7 @@ public sealed class AboutForm2 : Form
         this.Controls.Add(this.titleLabel);
         this.Controls.Add(this.closeButton);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Fixed3D;
-        this.Name = "Form1";
+        this.Name = "AboutForm2";
         this.Text = "さばちゃについて";
         this.Load += new System.EventHandler(this.AboutForm2_Load);
         this.ResumeLayout(false);

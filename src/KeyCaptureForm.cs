@@ -132,7 +132,7 @@ public sealed class KeyCaptureForm : Form
         // 
         statusLabel.AutoSize = true;
         statusLabel.Location = new System.Drawing.Point(12, 30);
-        statusLabel.Name = "km";
+        statusLabel.Name = "statusLabel";
         statusLabel.Size = new System.Drawing.Size(354, 12);
         statusLabel.TabIndex = 103;
         statusLabel.Text = "待機中です。入力してください。";
@@ -147,7 +147,7 @@ public sealed class KeyCaptureForm : Form
         closeButton.UseVisualStyleBackColor = true;
         closeButton.Click += new System.EventHandler(this.CloseForm);
         // 
-        // Form1
+        // KeyCaptureForm
         // 
         AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
         AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -155,7 +155,7 @@ public sealed class KeyCaptureForm : Form
         ControlBox = false;
         this.Controls.Add(this.closeButton);
         this.Controls.Add(this.statusLabel);
-        this.Name = "Form1";
+        this.Name = "KeyCaptureForm";
         Text = "入力状況";
         FormClosed += new FormClosedEventHandler(this.KeyCaptureForm_FormClosed);
         Load += new System.EventHandler(this.KeyCaptureForm_Load);

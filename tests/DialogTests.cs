@@ -51,7 +51,7 @@ public class DialogTests
                 Ui.Answer(DialogResult.OK, b => box = (string)Ui.Field(b, "msgbox_text"));
                 Ui.Answer(DialogResult.Yes);
                 Capture(d, Keys.F, Keys.D);
-                label = Ui.Find<Label>(d, "km").Text;
+                label = Ui.Find<Label>(d, "statusLabel").Text;
                 printed = NativeOut.Since(mark);
                 Ui.Find<Button>(d, "closeButton").PerformClick();
             });

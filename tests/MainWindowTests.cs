@@ -192,8 +192,8 @@ public class MainWindowTests
             string heading = null;
             Ui.OnDialog<AboutForm2>(d =>
             {
-                heading = Ui.Find<Label>(d, "kb").Text;
-                Ui.Find<Button>(d, "ka").PerformClick();
+                heading = Ui.Find<Label>(d, "titleLabel").Text;
+                Ui.Find<Button>(d, "closeButton").PerformClick();
             });
             Ui.Find<Button>(form, "button4").PerformClick();
             Assert.EndsWith(" / " + Launcher.ApplicationName, heading);
