@@ -24,7 +24,7 @@ public sealed class MainForm : Form
     bool showDotLine;
 
     //読み上げ停止フラグ
-    private static bool IsOnlyButtonDataEntry = false;
+    private static bool stopReading = false;
 
     //読み上げ用
     private bool IsNowReading = true;
@@ -80,7 +80,7 @@ public sealed class MainForm : Form
         keySender = new KeySender();
     }
 
-    private void Form1_Load(object sender, EventArgs e)
+    private void MainForm_Load(object sender, EventArgs e)
     {
         baseTitle = this.Text;
         string title = string.Empty;
@@ -151,10 +151,10 @@ public sealed class MainForm : Form
         if (keySender.OutputMode == 0)
         {
             //読み上げなし
-            IsOnlyButtonDataEntry = true;
+            stopReading = true;
             return;
         }
-        IsOnlyButtonDataEntry = false;
+        stopReading = false;
 
         if (!backgroundWorker1.IsBusy)
         {
@@ -182,10 +182,10 @@ public sealed class MainForm : Form
         Close();
     }
 
-    private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+    private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
     {
         // Stops the speech worker loop before the form goes away.
-        IsOnlyButtonDataEntry = true;
+        stopReading = true;
         notifyIcon1.Visible = false;
     }
 
@@ -221,28 +221,23 @@ public sealed class MainForm : Form
         try
         {
             int tgZone;
-            int tgDot;
+            int zoneNo;
             int val;
-            IntPtr lPtr;
-            int num = 0;
             //点字セルデータ
             if (m.Msg == Launcher.Tracker.MessageId)
             {
                 // Cell message: WParam is the cell index 0..3, LParam a bit mask of dots; indexes
                 // above 3 are passed on unchanged.
-                tgDot = 0;
-                lPtr = m.LParam;
-                num = lPtr.ToInt32();
-                lPtr = m.WParam;
-                tgDot = lPtr.ToInt32();
-                if (tgDot > 3)
+                val = m.LParam.ToInt32();
+                zoneNo = m.WParam.ToInt32();
+                if (zoneNo > 3)
                 {
                     base.WndProc(ref m);
                     return;
                 }
 
                 //1セル目に0を受信したら全セルを消去する
-                if (tgDot == 0 && num == 0)
+                if (zoneNo == 0 && val == 0)
                 {
                     for (tgZone = 0; tgZone < 4; tgZone++)
                     {
@@ -253,44 +248,38 @@ public sealed class MainForm : Form
                         DisplayZoneData(tgZone);
                     }
                 }
-                val = num;
                 //画素データ初期化
                 for (int i = 0; i < 8; i++)
-                    zoneData[tgDot, i] = false;
+                    zoneData[zoneNo, i] = false;
                 //val: LParam
                 for (int i = 0; i < 8; i++)
                 {
                     // Bits are read lowest first: mask 5 (binary 101) sets dots 0 and 2 and clears
                     // the rest; only the low eight bits are used.
                     if ((val % 2) == 1)
-                        zoneData[tgDot, i] = true;
+                        zoneData[zoneNo, i] = true;
                     else
-                        zoneData[tgDot, i] = false;
+                        zoneData[zoneNo, i] = false;
                     val /= 2;
                 }
-                DisplayZoneData(tgDot);
+                DisplayZoneData(zoneNo);
             }
             //キー情報
             if (m.Msg == Launcher.Tracker.MessageId2)
             {
-                lPtr = m.LParam;
-                int pVal = lPtr.ToInt32();
-                label2.Text = ConvertKeyCode(pVal);
+                label2.Text = ConvertKeyCode(m.LParam.ToInt32());
                 pcReadData = label2.Text;
             }
             //制御メッセージ
             if (m.Msg == Launcher.Tracker.MessageId3)
             {
-                lPtr = m.WParam;
-                int pVal = lPtr.ToInt32();
-                switch (pVal)
+                switch (m.WParam.ToInt32())
                 {
                     // Control message: WParam 2 sets display mode from LParam, 3 toggles between
                     // shown and tray; other values do nothing.
                     case 2:
                         //表示モード変更
-                        lPtr = m.LParam;
-                        SwitchDisplayMode(lPtr.ToInt32());
+                        SwitchDisplayMode(m.LParam.ToInt32());
                         break;
                     case 3:
                         //表示とトレイ格納の切り替え
@@ -336,8 +325,8 @@ public sealed class MainForm : Form
     /// </summary>
     private void button4_Click(object sender, EventArgs e)
     {
-        AboutForm2 zh2 = new AboutForm2();
-        zh2.ShowDialog();
+        AboutForm2 dialog = new AboutForm2();
+        dialog.ShowDialog();
     }
 
     /// <summary>
@@ -345,8 +334,8 @@ public sealed class MainForm : Form
     /// </summary>
     private void button8_Click(object sender, EventArgs e)
     {
-        SettingsForm zh2 = new SettingsForm();
-        zh2.ShowDialog();
+        SettingsForm dialog = new SettingsForm();
+        dialog.ShowDialog();
     }
 
     /// <summary>
@@ -354,8 +343,8 @@ public sealed class MainForm : Form
     /// </summary>
     private void button9_Click(object sender, EventArgs e)
     {
-        KeyCaptureForm zh2 = new KeyCaptureForm();
-        zh2.ShowDialog();
+        KeyCaptureForm dialog = new KeyCaptureForm();
+        dialog.ShowDialog();
     }
 
     /// <summary>
@@ -382,32 +371,26 @@ public sealed class MainForm : Form
         // the next update after reopening.
         if (displayMode == 1) return;
 
-        //data1, data2, data3, data4
-        PictureBox data1 = pictureBox1;
+        PictureBox picture = pictureBox1;
         if (ZoneNo == 1)
-            data1 = pictureBox2;
+            picture = pictureBox2;
         if (ZoneNo == 2)
-            data1 = pictureBox3;
+            picture = pictureBox3;
         if (ZoneNo == 3)
-            data1 = pictureBox4;
-        //g
+            picture = pictureBox4;
         int x, y, bx, by;
         Graphics g;
-        //bmp1
-        Bitmap bmp1;
+        Bitmap bitmap;
         //円の横幅、縦幅バッファ
         int defWv, defHv;
-        //bmp1にdata1を格納
-        bmp1 = new Bitmap(data1.Width, data1.Height);
-        //g
-        g = Graphics.FromImage(bmp1);
+        //pictureと同じ大きさのbitmap
+        bitmap = new Bitmap(picture.Width, picture.Height);
+        g = Graphics.FromImage(bitmap);
         //デフォルト横幅除数
-        defWv = data1.Width / 7;
+        defWv = picture.Width / 7;
         // The cell is split into a 7 x 13 grid: a 79 x 106 box gives defWv 11 and defHv 8, so each
         // dot is 22 x 16.
-        defHv = data1.Height / 13;
-        int th;
-        int tmpHhv = defHv * 3;
+        defHv = picture.Height / 13;
         //x座標
         x = defWv;
         //上6点
@@ -415,7 +398,7 @@ public sealed class MainForm : Form
         {
             // Upper dots start four grid rows down (8 + 24 = 32) to leave room for the lower pair,
             // and step 24 pixels per row.
-            y = defHv + tmpHhv;
+            y = defHv + defHv * 3;
             for (by = 0; by < 3; by++)
             {
                 // Indexing is column-major: left column holds dots 0-2, right column 3-5.
@@ -440,15 +423,14 @@ public sealed class MainForm : Form
             for (bx = 0; bx < 2; bx++)
             {
                 //最初の列
-                th = defHv;
                 // The extra pair (6 and 7) is drawn in the top band at y = defHv, one per column.
-                if (zoneData[ZoneNo, bx * 1 + 6] == true)
+                if (zoneData[ZoneNo, bx + 6] == true)
                 {
-                    g.FillEllipse(Brushes.Black, x, th, defWv * 2, defHv * 2);
+                    g.FillEllipse(Brushes.Black, x, defHv, defWv * 2, defHv * 2);
                 }
                 else
                 {
-                    g.DrawEllipse(System.Drawing.Pens.Black, x, th, defWv * 2, defHv * 2);
+                    g.DrawEllipse(System.Drawing.Pens.Black, x, defHv, defWv * 2, defHv * 2);
                 }
                 x += (defWv * 3);
             }
@@ -456,10 +438,10 @@ public sealed class MainForm : Form
         g.Dispose();
         // The previous bitmap is disposed before replacement so each redraw does not keep an old
         // image alive.
-        if (data1.Image != null)
-            data1.Image.Dispose();
+        if (picture.Image != null)
+            picture.Image.Dispose();
         //格納
-        data1.Image = bmp1;
+        picture.Image = bitmap;
         System.GC.Collect();
     }
 
@@ -468,8 +450,7 @@ public sealed class MainForm : Form
     {
         // Any non-zero mode is treated as large; the title and spoken text follow, and the mode is
         // stored as given.
-        int iMode = mode;
-        if (iMode == 0)
+        if (mode == 0)
         {
             this.Text = baseTitle + " (" + SmallModeText + ")";
             pcReadData = SmallModeText;
@@ -479,10 +460,10 @@ public sealed class MainForm : Form
             this.Text = baseTitle + " (" + LargeModeText + ")";
             pcReadData = LargeModeText;
         }
-        Launcher.Store.DisplayMode = iMode;
+        Launcher.Store.DisplayMode = mode;
     }
 
-    private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+    private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
     {
         Launcher.Tracker.Stop();
         // The update-check choice is only saved here, at close.
@@ -622,11 +603,11 @@ public sealed class MainForm : Form
         {
             // Loop ends when the stop flag is set or mode leaves 1; it polls every 50 ms while
             // nothing is pending.
-            if (IsOnlyButtonDataEntry)
+            if (stopReading)
                 break;
             if (keySender.OutputMode != 1)
             {
-                IsOnlyButtonDataEntry = true;
+                stopReading = true;
                 return;
             }
             if (pcReadData == string.Empty)
@@ -1043,9 +1024,9 @@ public sealed class MainForm : Form
         Icon = (Icon)resources.GetObject("$this.Icon");
         this.Name = "MainForm";
         this.Text = "Yam6Ten";
-        FormClosing += new FormClosingEventHandler(Form1_FormClosing);
-        FormClosed += new FormClosedEventHandler(Form1_FormClosed);
-        Load += new EventHandler(Form1_Load);
+        FormClosing += new FormClosingEventHandler(MainForm_FormClosing);
+        FormClosed += new FormClosedEventHandler(MainForm_FormClosed);
+        Load += new EventHandler(MainForm_Load);
         ((ISupportInitialize)pictureBox4).EndInit();
         ((ISupportInitialize)pictureBox3).EndInit();
         ((ISupportInitialize)pictureBox2).EndInit();
