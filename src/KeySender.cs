@@ -146,13 +146,13 @@ internal sealed class KeySender
 
             currentState = DefaultState;
 
-            VoiceList voices = ((ISpeechTalker)talker).cv(String.Empty, String.Empty);
+            ISpeechObjectTokens voices = ((ISpeechVoice)talker).GetVoices(String.Empty, String.Empty);
 
-            for (int i = 0; i < voices.rb; i++)
+            for (int i = 0; i < voices.Count; i++)
             {
-                if (voices.qa(i).ra.IndexOf("Vince") >= 0)
+                if (voices.Item(i).ra.IndexOf("Vince") >= 0)
                 {
-                    ((ISpeechTalker)talker).qz = voices.qa(i);
+                    ((ISpeechVoice)talker).Voice = voices.Item(i);
                 }
             }
 
@@ -387,7 +387,7 @@ internal sealed class KeySender
         Speak(Buf, false);
     }
 
-    private void Speak(string Buf, bool Flag)
+    private void Speak(string Buf, bool withBraille)
     {
         if (OutputMode == 0)
         {
@@ -418,7 +418,7 @@ internal sealed class KeySender
         {
             try
             {
-                ((ISpeechTalker)talker).cv(System.Security.SecurityElement.Escape(Buf), SpeechFlags.SVSFlagsAsync | SpeechFlags.SVSFPurgeBeforeSpeak | SpeechFlags.SVSFIsXML);
+                ((ISpeechVoice)talker).Speak(System.Security.SecurityElement.Escape(Buf), SpeechVoiceSpeakFlags.SVSFlagsAsync | SpeechVoiceSpeakFlags.SVSFPurgeBeforeSpeak | SpeechVoiceSpeakFlags.SVSFIsXML);
             }
             catch (Exception)
             {
@@ -436,7 +436,7 @@ internal sealed class KeySender
                     ReadMessage(Buf);
                 }
 
-                if (Flag)
+                if (withBraille)
                 {
                     BrailleText(Buf);
                 }
@@ -494,7 +494,7 @@ internal sealed class KeySender
         {
             try
             {
-                ((ISpeechTalker)talker).cv();
+                ((ISpeechVoice)talker).cv();
 
                 talker = null;
             }
@@ -530,7 +530,7 @@ internal sealed class KeySender
         {
             try
             {
-                ((ISpeechTalker)talker).cv(String.Empty, SpeechFlags.SVSFlagsAsync | SpeechFlags.SVSFPurgeBeforeSpeak | SpeechFlags.SVSFIsXML);
+                ((ISpeechVoice)talker).Speak(String.Empty, SpeechVoiceSpeakFlags.SVSFlagsAsync | SpeechVoiceSpeakFlags.SVSFPurgeBeforeSpeak | SpeechVoiceSpeakFlags.SVSFIsXML);
             }
             catch
             {

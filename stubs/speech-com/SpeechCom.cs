@@ -8,27 +8,27 @@ public interface ITalkerCom
     void cw();
 }
 
-public interface ISpeechTalker
+public interface ISpeechVoice
 {
-    VoiceList cv(string RequiredAttributes, string OptionalAttributes);
-    int cv(string Text, SpeechFlags Flags);
+    ISpeechObjectTokens GetVoices(string RequiredAttributes, string OptionalAttributes);
+    int Speak(string Text, SpeechVoiceSpeakFlags Flags);
     void cv();
-    VoiceToken qz { set; }
+    ISpeechObjectToken Voice { set; }
 }
 
-public interface VoiceList
+public interface ISpeechObjectTokens
 {
-    int rb { get; }
-    VoiceToken qa(int Index);
+    int Count { get; }
+    ISpeechObjectToken Item(int Index);
 }
 
-public interface VoiceToken
+public interface ISpeechObjectToken
 {
     string ra { get; }
 }
 
 [Flags]
-public enum SpeechFlags
+public enum SpeechVoiceSpeakFlags
 {
     SVSFlagsAsync = 1,
     SVSFPurgeBeforeSpeak = 2,
