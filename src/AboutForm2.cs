@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Media;
 
 public sealed class AboutForm2 : Form
 {

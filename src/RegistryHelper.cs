@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.IO;
 using System.IO.Compression;
-using System.Security;
 using System.Text;
-using System.Windows.Forms;
 
 internal sealed class RegistryHelper
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using System.Security.Principal;
 
 //AIオプション設定画面クラス
 public sealed class SettingsForm : Form
