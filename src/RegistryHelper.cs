@@ -182,12 +182,12 @@ internal sealed class RegistryHelper
     /// データファイルに行を追加する
     /// </summary>
     /// <param name="LocalPath">ローカルのフォルダが入っている文字列</param>
-    /// <param name="DataPath">データファイルに書き込む文字列</param>
+    /// <param name="FileName">データファイルに書き込むファイル名</param>
     /// <returns>
     /// 成功したらTrue
     /// 失敗したらFalseを返す
     /// </returns>
-    public bool SaveSelection(string LocalPath, string DataPath)
+    public bool SaveSelection(string LocalPath, string FileName)
     {
         try
         {
@@ -209,13 +209,13 @@ internal sealed class RegistryHelper
             List<string> NewData = new List<string>();
             string ResultLine;
             bool Flag = false;
-            string NewLine = DataPath + "," + SelectedVersion;
+            string NewLine = FileName + "," + SelectedVersion;
 
             foreach (string stBf in serverEntries)
             {
                 string[] ServerAry = stBf.Split(new char[] { ',' });
 
-                if (ServerAry[0] == DataPath && ServerAry.Length > 2)
+                if (ServerAry[0] == FileName && ServerAry.Length > 2)
                 {
                     NewLine += "," + ServerAry[2];
                     break;
@@ -242,7 +242,7 @@ internal sealed class RegistryHelper
 
                         string[] StrAry = ResultLine.Split(new char[] { ',' });
 
-                        if (StrAry[0] == DataPath)
+                        if (StrAry[0] == FileName)
                         {
                             NewData.Add(NewLine);
                             Flag = true;
@@ -363,9 +363,7 @@ internal sealed class RegistryHelper
             {
                 if (Utilities.VersionNumber(StrAry[1]) >= Utilities.VersionNumber(MinVersion) && IsUnderFolder(LocalPath, StrBf2))
                 {
-                    string DirPath = StrBf;
-
-                    DirPath = EnsureDirectory(LocalPath, DirPath);
+                    EnsureDirectory(LocalPath, StrBf);
 
                     string FilePath = StrAry[0];
 
@@ -470,12 +468,12 @@ internal sealed class RegistryHelper
     /// <summary>
     /// ローカルのデータファイルで下記のファルダにあるかどうか確認する
     /// </summary>
-    /// <param name="LocalPath">下記のフォルダが入っている文字列</param>
+    /// <param name="FileName">ファイル名が入っている文字列</param>
     /// <returns>
     /// サーバーのデータにあるならTrue
     /// データにないならFalse
     /// </returns>
-    public bool SelectFileVersion(string LocalPath)
+    public bool SelectFileVersion(string FileName)
     {
         FileNames.Clear();
         SelectedVersion = string.Empty;
@@ -491,7 +489,7 @@ internal sealed class RegistryHelper
             {
                 string[] StrAry = serverEntries[i].Split(new char[] { ',' });
 
-                if (LocalPath == StrAry[0])
+                if (FileName == StrAry[0])
                 {
                     SelectedVersion = StrAry[1];
                     return true;
@@ -505,7 +503,7 @@ internal sealed class RegistryHelper
         {
             string[] StrAry = serverEntries[i].Split(new char[] { ',' });
 
-            if (LocalPath != StrAry[0])
+            if (FileName != StrAry[0])
             {
                 continue;
             }
@@ -516,7 +514,7 @@ internal sealed class RegistryHelper
             {
                 string[] StrAry2 = localEntries[j].Split(new char[] { ',' });
 
-                if (LocalPath != StrAry2[0])
+                if (FileName != StrAry2[0])
                 {
                     continue;
                 }
@@ -683,13 +681,11 @@ internal sealed class RegistryHelper
 
     private bool ExtractArchive(string FilePath)
     {
-        string BasicFilePath = FilePath;
-
         byte[] buffer = new byte[1024];
 
         using (FileStream sr = new FileStream(FilePath + ".gz", FileMode.Open, FileAccess.Read))
         using (GZipStream gz = new GZipStream(sr, CompressionMode.Decompress))
-        using (FileStream fs = new FileStream(BasicFilePath, FileMode.Create))
+        using (FileStream fs = new FileStream(FilePath, FileMode.Create))
         {
             int read;
 
