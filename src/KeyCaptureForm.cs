@@ -72,7 +72,7 @@ public sealed class KeyCaptureForm : Form
                         j += 1;
                     }
 
-                    ShowError(j.ToString() + "キー　" + strBuffer);
+                    ShowResult(j.ToString() + "キー　" + strBuffer);
 
                     ClearKeys();
                 }
@@ -94,13 +94,13 @@ public sealed class KeyCaptureForm : Form
     {
         Close();
     }
-    public void ShowError(String bf)
+    public void ShowResult(String result)
     {
         Launcher.Tracker.DetachChk6TenHandle();
 
-        MessageBox.Show(bf);
+        MessageBox.Show(result);
 
-        statusLabel.Text = bf;
+        statusLabel.Text = result;
 
         if (MessageBox.Show("再度入力しますか", "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.No)
         {
