@@ -664,19 +664,7 @@ internal sealed class RegistryHelper
     /// </returns>
     public bool DownloadArchive(string FileUrl, string FilePath)
     {
-        try
-        {
-            using (WebClient wc = new WebClient())
-            {
-                wc.DownloadFile(serverUrl + FileUrl + ".gz", FilePath + ".gz");
-            }
-        }
-        catch
-        {
-            return false;
-        }
-
-        return true;
+        return DownloadFile(serverUrl + FileUrl + ".gz", FilePath + ".gz");
     }
 
     private bool ExtractArchive(string FilePath)
